@@ -76,7 +76,7 @@ namespace Brasanix
                     EventManager.Instance.Annouce(EventType.ConfigsLoaded, null);
                     Ads.Instance.Init(IronSourceId);
                 }
-            });
+            }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         

@@ -27,7 +27,7 @@ namespace Brasanix
 
                     FirebaseOK = true;
                 }                
-            });
+            }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
             //Facebook Initialize
             FB.Init();
             IAP.Instance.Init();

@@ -65,8 +65,8 @@ namespace Brasanix
 
         public void Win()
         {
-            stateManager.ChangeState(winState);
             Singleton<Analytics>.Instance.LogEvent($"level_{Singleton<Profile>.Instance.Level}_complete");
+            stateManager.ChangeState(winState);
         }
 
         public void Lose()

@@ -60,9 +60,9 @@ namespace Brasanix
             for (int i = 0; i < GunSkins.Count; i++)
             {
                 if (!Singleton<Profile>.Instance.GunSkinOwned(GunSkins[i].id))
-                    return true;
+                    return false;
             }
-            return false;
+            return true;
         }
     }
 }

@@ -5,7 +5,8 @@ using DG.Tweening;
 namespace Brasanix
 {
     /// <summary>
-    /// Moves the gun back, saves progress and opens the complete scene.
+    /// Moves the gun back, saves progress and opens the complete scene, with the rating popup once
+    /// enough games are played.
     /// </summary>
     internal class WinState : GameState
     {
@@ -26,6 +27,12 @@ namespace Brasanix
             Singleton<Statistics>.Instance.PlayCount++;
 
             Singleton<SceneManager>.Instance.OpenScene(SceneID.Complete, null, SceneOpenType.Additive);
+
+            if (Singleton<Statistics>.Instance.PlayCount >= Singleton<Config>.Instance.GamesForRating && !Singleton<Statistics>.Instance.RatingRequestShown)
+            {
+                Singleton<Statistics>.Instance.RatingRequestShown = true;
+                Singleton<SceneManager>.Instance.OpenScene(SceneID.Rate, null, SceneOpenType.Popup);
+            }
         }
 
         public override void Execute()

@@ -1,0 +1,28 @@
+namespace Brasanix
+{
+    /// <summary>
+    /// One obstacle ring: its arcs (size and position in degrees) and the periods it turns
+    /// through (seconds, transition seconds, degrees a second).
+    /// </summary>
+    [System.Serializable]
+    public class ObstacleLayers
+    {
+        public ObstacleData[] obstacles = new ObstacleData[0];
+        public PeriodData[] periods = new PeriodData[0];
+    }
+
+    [System.Serializable]
+    public class ObstacleData
+    {
+        public float size;
+        public float position;
+    }
+
+    [System.Serializable]
+    public class PeriodData
+    {
+        public float duration;
+        public float transition;
+        public float speed;
+    }
+}

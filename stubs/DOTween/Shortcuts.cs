@@ -1,0 +1,125 @@
+// Stand-in for DOTween: the shortcut tweens on engine objects and the virtual tweens.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace DG.Tweening
+{
+    public static class DOVirtual
+    {
+        public static Tween DelayedCall(float delay, TweenCallback callback)
+        {
+            return DOTween.Add(new Tweener(null, delay, () => k =>
+            {
+                if (k >= 1)
+                    callback();
+            }) { ease = Ease.Linear });
+        }
+
+        public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
+        {
+            return DOTween.Add(new Tweener(null, duration, () => k => onVirtualUpdate(from + (to - from) * k)));
+        }
+    }
+
+    public static class ShortcutExtensions
+    {
+        static Tweener To(Object target, float duration, Func<Action<float>> begin)
+        {
+            return DOTween.Add(new Tweener(target, duration, begin));
+        }
+
+        static Tweener Fade(Object target, Func<Color> get, Action<Color> set, float to, float duration)
+        {
+            return To(target, duration, () =>
+            {
+                var from = get().a;
+                return k =>
+                {
+                    var c = get();
+                    c.a = from + (to - from) * k;
+                    set(c);
+                };
+            });
+        }
+
+        public static Tweener DOLocalMove(this Transform t, Vector3 to, float duration)
+        {
+            return To(t, duration, () =>
+            {
+                var from = t.localPosition;
+                return k => t.localPosition = from + (to - from) * k;
+            });
+        }
+
+        public static Tweener DOLocalMoveY(this Transform t, float to, float duration)
+        {
+            return To(t, duration, () =>
+            {
+                var from = t.localPosition.y;
+                return k => t.localPosition = new Vector3(t.localPosition.x, from + (to - from) * k, t.localPosition.z);
+            });
+        }
+
+        public static Tweener DOLocalMoveZ(this Transform t, float to, float duration)
+        {
+            return To(t, duration, () =>
+            {
+                var from = t.localPosition.z;
+                return k => t.localPosition = new Vector3(t.localPosition.x, t.localPosition.y, from + (to - from) * k);
+            });
+        }
+
+        public static Tweener DOScale(this Transform t, float to, float duration)
+        {
+            return To(t, duration, () =>
+            {
+                var from = t.localScale;
+                return k => t.localScale = from + (new Vector3(to, to, to) - from) * k;
+            });
+        }
+
+        public static Tweener DOAnchorPos(this RectTransform t, Vector2 to, float duration)
+        {
+            return To(t, duration, () =>
+            {
+                var from = t.anchoredPosition;
+                return k => t.anchoredPosition = from + (to - from) * k;
+            });
+        }
+
+        public static Tweener DOAnchorPosY(this RectTransform t, float to, float duration)
+        {
+            return To(t, duration, () =>
+            {
+                var from = t.anchoredPosition.y;
+                return k => t.anchoredPosition = new Vector2(t.anchoredPosition.x, from + (to - from) * k);
+            });
+        }
+
+        public static Tweener DOFade(this Image image, float to, float duration)
+        {
+            return Fade(image, () => image.color, c => image.color = c, to, duration);
+        }
+
+        public static Tweener DOFade(this SpriteRenderer renderer, float to, float duration)
+        {
+            return Fade(renderer, () => renderer.color, c => renderer.color = c, to, duration);
+        }
+
+        public static Tweener DOFade(this Material material, float to, float duration)
+        {
+            return Fade(material, () => material.color, c => material.color = c, to, duration);
+        }
+
+        public static Tweener DOColor(this Material material, Color to, float duration)
+        {
+            return To(material, duration, () =>
+            {
+                var from = material.color;
+                return k => material.color = Color.Lerp(from, to, k);
+            });
+        }
+    }
+}
