@@ -54,21 +54,11 @@ namespace Host
                     Engine.RunSeconds(seconds);
                     break;
                 case "press" when words.Length > 1:
-                    if (!Engine.Click(name))
-                    {
-                        Console.WriteLine("no active button or toggle: " + name);
-                        break;
-                    }
-                    Engine.RunFrames(1);
+                    Step(Engine.Click(name), "no active button or toggle: " + name);
                     break;
                 case "slide" when words.Length > 2 && Number(words[words.Length - 1], out float value):
                     name = string.Join(" ", words.Skip(1).Take(words.Length - 2));
-                    if (!Engine.SetSlider(name, value))
-                    {
-                        Console.WriteLine("no active slider: " + name);
-                        break;
-                    }
-                    Engine.RunFrames(1);
+                    Step(Engine.SetSlider(name, value), "no active slider: " + name);
                     break;
                 case "back" when words.Length == 1:
                     Engine.PressBack();
@@ -84,6 +74,14 @@ namespace Host
                     break;
             }
             return !Engine.QuitRequested;
+        }
+
+        static void Step(bool done, string failure)
+        {
+            if (done)
+                Engine.RunFrames(1);
+            else
+                Console.WriteLine(failure);
         }
 
         static bool Number(string text, out float value)
@@ -115,7 +113,7 @@ namespace Host
             if (layer != null)
             {
                 var profile = Singleton<Profile>.Instance;
-                s += $"level {profile.Level}, tower {level.SubLevelIndex + 1} of {level.SubLevelCount}, " +
+                s += $"level {profile.Level}, tower {Math.Min(level.SubLevelIndex + 1, level.SubLevelCount)} of {level.SubLevelCount}, " +
                     $"layer {Math.Min(sub.LayerIndex + 1, sub.LayerCount)} of {sub.LayerCount}, fill {Mathf.RoundToInt(layer.Donut.Angle)}, " +
                     $"obstacle over beam: {(layer.ObstacleHit ? "yes" : "no")}, score {profile.Score}, coins {profile.CoinAmount}\n";
             }

@@ -8,7 +8,6 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
             string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".brasanix");
