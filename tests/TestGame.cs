@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Brasanix;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Base of every test: starts the game as the host does, over a fresh data folder with a fixed
+    /// seed, captures all that the game and its services print, and fails a test whose run printed
+    /// an exception.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected StringWriter output;
+        protected string dataDir;
+
+        protected void Start(int seed = 1, bool tuning = false, bool freshData = true)
+        {
+            if (freshData || dataDir == null)
+            {
+                dataDir = Path.Combine(Path.GetTempPath(), "brasanix-tests", Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dataDir);
+            }
+            // A new start is a new process for the game's own statics.
+            SetStatic(typeof(GameManager), "FirebaseOK", false);
+            SetStatic(typeof(Brasanix.SceneManager), "Initialized", false);
+            SetStatic(typeof(UIGlobal), "initialized", false);
+            SetStatic(typeof(UIGlobal), "instance", null);
+            SetStatic(typeof(UIGlobal), "showCoinInfo", true);
+            Firebase.Analytics.FirebaseAnalytics.Events.Clear();
+            Facebook.Unity.FB.Events.Clear();
+            output = new StringWriter();
+            Console.SetOut(output);
+            Host.Game.Start(dataDir, seed, tuning);
+        }
+
+        protected static void SetStatic(Type type, string name, object value)
+        {
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            var property = type.GetProperty(name, flags);
+            if (property != null)
+                property.SetValue(null, value);
+            else
+                type.GetField(name, flags).SetValue(null, value);
+        }
+
+        /// <summary>Runs host commands and returns what they printed.</summary>
+        protected string Run(params string[] commands)
+        {
+            int from = output.GetStringBuilder().Length;
+            foreach (var command in commands)
+                Host.Game.Execute(command);
+            return output.ToString().Substring(from);
+        }
+
+        protected string Screen => Host.Game.Screen();
+        protected string Printed => output.ToString();
+        private protected static Profile Profile => Singleton<Profile>.Instance;
+        protected static Level Level => Gameplay.Instance.Level;
+
+        protected static bool IsOpen(string scene)
+        {
+            var s = UnityEngine.SceneManagement.SceneManager.GetSceneByName(scene);
+            return s.isLoaded && s.GetRootGameObjects().Any(r => r.activeSelf);
+        }
+
+        /// <summary>Fills the current layer of the fixed first level, where holding is safe.</summary>
+        protected void FillLayer()
+        {
+            Run("hold 1.1", "release", "wait 1");
+        }
+
+        /// <summary>Wins the fixed first level: two towers of three layers.</summary>
+        protected void WinLevel1()
+        {
+            for (int i = 0; i < 6; i++)
+                FillLayer();
+            Run("wait 3");
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            Assert.DoesNotContain("[exception]", output.ToString());
+        }
+    }
+}
