@@ -75,12 +75,19 @@ namespace Tests
             Run("hold 1.1", "release", "wait 1");
         }
 
-        /// <summary>Wins the fixed first level: two towers of three layers.</summary>
+        /// <summary>Fills the three layers of a level-1 tower and waits out its fall.</summary>
+        protected void FinishTower()
+        {
+            for (int i = 0; i < 3; i++)
+                FillLayer();
+            Run("wait 2");
+        }
+
+        /// <summary>Wins the fixed first level: two towers.</summary>
         protected void WinLevel1()
         {
-            for (int i = 0; i < 6; i++)
-                FillLayer();
-            Run("wait 3");
+            FinishTower();
+            FinishTower();
         }
 
         public void Dispose()
