@@ -43,7 +43,6 @@ namespace UnityEngine
         internal static bool back;
 
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
-        public static int touchCount { get { return current.Length; } }
 
         public static bool GetKeyDown(KeyCode key)
         {

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class AsyncOperation
     {
-        public bool isDone { get; internal set; }
     }
 }
 
@@ -59,7 +58,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             Engine.UnloadScene(Engine.scenes.Find(s => s.name == sceneName));
-            return new AsyncOperation { isDone = true };
+            return new AsyncOperation();
         }
     }
 }

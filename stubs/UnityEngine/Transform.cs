@@ -18,7 +18,6 @@ namespace UnityEngine
         Vector3 scale0 = Vector3.one;
 
         public Transform parent { get { return parentTransform; } }
-        public int childCount { get { return children.Count; } }
         public Vector3 localPosition { get { return position0; } set { position0 = value; } }
         public Quaternion localRotation { get { return rotation0; } set { rotation0 = value; } }
         public Vector3 localScale { get { return scale0; } set { scale0 = value; } }
