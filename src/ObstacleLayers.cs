@@ -10,19 +10,4 @@ namespace Brasanix
         public ObstacleData[] obstacles = new ObstacleData[0];
         public PeriodData[] periods = new PeriodData[0];
     }
-
-    [System.Serializable]
-    public class ObstacleData
-    {
-        public float size;
-        public float position;
-    }
-
-    [System.Serializable]
-    public class PeriodData
-    {
-        public float duration;
-        public float transition;
-        public float speed;
-    }
 }
