@@ -76,8 +76,7 @@ namespace Tests
         {
             Start();
             FillLayer();
-            for (int i = 0; i < 400 && !Screen.Contains("obstacle over beam: yes"); i++)
-                Run("wait 0.05");
+            WaitForObstacle();
             Assert.Contains("obstacle over beam: yes, score 36,", Screen);
             var printed = Run("hold 0.1", "release", "wait 0.8");
             Assert.Contains("[vibrate]", printed);

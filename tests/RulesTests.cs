@@ -221,8 +221,7 @@ namespace Tests
             Singleton<Preference>.Instance.VibrationOn = false;
             int from = Printed.Length;
             FillLayer();
-            for (int i = 0; i < 600 && !Screen.Contains("obstacle over beam: yes"); i++)
-                Run("wait 0.05");
+            WaitForObstacle();
             Run("hold 0.1", "release", "wait 1.1");
             Assert.True(IsOpen("Revive"));
             Assert.DoesNotContain("[sound]", Printed.Substring(from));

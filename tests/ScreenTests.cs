@@ -13,8 +13,7 @@ namespace Tests
         void Lose()
         {
             Run("hold 0.3", "release");
-            while (!Screen.Contains("obstacle over beam: yes"))
-                Run("wait 0.05");
+            WaitForObstacle();
             Run("hold 0.1", "release", "wait 1.1");
         }
 
@@ -34,8 +33,7 @@ namespace Tests
             Assert.Contains("level_1_continue", Events);
             Assert.Same(layer, Level.CurrentSubLevel.CurrentLayer);
             Assert.Equal(fill, layer.Donut.Angle);
-            while (Screen.Contains("obstacle over beam: yes"))
-                Run("wait 0.05");
+            WaitForObstacle(false);
             Run("hold 0.1", "release");
             Assert.True(layer.Donut.Angle > fill);
 

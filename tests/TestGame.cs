@@ -75,6 +75,13 @@ namespace Tests
             Run("hold 1.1", "release", "wait 1");
         }
 
+        /// <summary>Waits until an obstacle turns over the beam (or away from it).</summary>
+        protected void WaitForObstacle(bool over = true)
+        {
+            for (int i = 0; i < 600 && Screen.Contains("obstacle over beam: yes") != over; i++)
+                Run("wait 0.05");
+        }
+
         /// <summary>Fills the three layers of a level-1 tower and waits out its fall.</summary>
         protected void FinishTower()
         {
