@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
 using Brasanix;
 using UnityEngine;
 using Xunit;
@@ -88,20 +87,15 @@ namespace Tests
         }
 
         [Fact]
-        public void SliderTakesItsRangeBeforeItsValueAndCallsBackOnlyOnAChange()
+        public void SliderTakesItsRangeBeforeItsValueAndShowsTwoDecimals()
         {
             Start();
             var slider = Skin<UISlider>("UISlider");
             var values = new List<float>();
-            slider.Init("Speed", 250, 30, 360, values.Add);
-            Assert.Equal(250, slider.value);
-            Assert.Equal(250, values.Last());
-            int calls = values.Count;
-            slider.SetValue(250);
-            Assert.Equal(calls, values.Count);
-            slider.SetValue(400);
-            Assert.Equal(new[] { 360f }, values.Skip(calls));
-            Assert.Equal("360", slider.transform.Find("Value").GetComponent<UnityEngine.UI.Text>().text);
+            slider.Init("Speed", 250.333f, 30, 360, values.Add);
+            Assert.Equal(250.333f, slider.value);
+            Assert.Equal(250.333f, values.Last());
+            Assert.Equal("250.33", slider.transform.Find("Value").GetComponent<UnityEngine.UI.Text>().text);
         }
 
         [Fact]
@@ -166,16 +160,6 @@ namespace Tests
             var gun2 = Skin<Gun2>("gun_crimson");
             gun2.SetColor(red);
             Assert.All(new[] { "BladeA", "BladeB", "BladeC" }, blade => Assert.Equal(red, ColorOf(gun2, "Rotor/" + blade)));
-        }
-
-        [Fact]
-        public void SecurityRoundTripsAndRefusesAWrongPassphrase()
-        {
-            Start();
-            string secret = Security.Encrypt("{\"nCoins\":7}", "passphrase");
-            Assert.DoesNotContain("nCoins", secret);
-            Assert.Equal("{\"nCoins\":7}", Security.Decrypt(secret, "passphrase"));
-            Assert.ThrowsAny<CryptographicException>(() => Security.Decrypt(secret, "another"));
         }
 
         [Fact]

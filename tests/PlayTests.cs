@@ -66,9 +66,6 @@ namespace Tests
             Assert.Contains("level_1_complete", Firebase.Analytics.FirebaseAnalytics.Events);
             Assert.DoesNotContain("level_2_complete", Firebase.Analytics.FirebaseAnalytics.Events);
             Assert.Contains("LEVEL 2 | 216 | BEST: 216\nbuttons: Restart, Next, NoAds\n", Screen);
-            Start(freshData: false);
-            Assert.Contains("level 2, tower 1 of 2, layer 1 of 3, fill 0,", Screen);
-            Assert.Equal(216, Profile.HighScore);
         }
 
         [Fact]

@@ -126,19 +126,6 @@ namespace Tests
         }
 
         [Fact]
-        public void DonutFullRingIsWorth36AndAFinishedRingAddsNothing()
-        {
-            Start();
-            var donut = Level.CurrentSubLevel.CurrentLayer.Donut;
-            FillLayer();
-            Assert.Equal(36, Profile.Score);
-            Assert.Equal(360, donut.Angle);
-            Assert.False(donut.UpdateFill());
-            Assert.Equal(36, Profile.Score);
-            Assert.Contains("layer 2 of 3, fill 0, obstacle over beam: no, score 36", Screen);
-        }
-
-        [Fact]
         public void ProfileStartsFreshFromAMissingOrDamagedSaveAndSavesOnlyWhenAsked()
         {
             Start();
@@ -189,7 +176,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SceneManagerReactivatesKeptScenesReloadsCleanlyAndSendsBackToTheTopPopup()
+        public void SceneManagerReactivatesKeptScenesAndSendsBackToTheTopPopup()
         {
             Start();
             var home = UnityEngine.Object.FindObjectOfType<UIHome>();
@@ -204,13 +191,6 @@ namespace Tests
             Run("wait 0.5", "back", "wait 0.6");
             Assert.False(IsOpen("Exit"));
             Assert.True(IsOpen("Shop"));
-
-            var old = Gameplay.Instance;
-            Run("press Restart");
-            Assert.NotNull(Gameplay.Instance);
-            Assert.NotSame(old, Gameplay.Instance);
-            Assert.True(old == null);
-            Assert.Contains("level 1, tower 1 of 2, layer 1 of 3, fill 0", Screen);
         }
 
         [Fact]

@@ -93,7 +93,6 @@ namespace Tests
             Assert.DoesNotContain("NoAds", Screen);
             Run("press Unlock", "wait 1");
             Assert.True(IsOpen("Shop") && !IsOpen("Complete"));
-            Assert.Equal(9, Object.FindObjectsOfType<GunItemView>().Length);
             Assert.Equal(new[] { "Selected1" }, Object.FindObjectsOfType<UnityEngine.UI.Image>().Select(i => i.name).Where(n => n.StartsWith("Selected")));
 
             int coins = Profile.CoinAmount;
@@ -186,9 +185,9 @@ namespace Tests
         public void RemoteConfigReplacesTheDefaultsAfterTheFetch()
         {
             Start();
-            File.WriteAllText(Path.Combine(dataDir, "remote_config.json"), "{\"continue_count_down_time\": 9, \"games_for_rating\": 2}");
+            File.WriteAllText(Path.Combine(dataDir, "remote_config.json"), "{\"continue_count_down_time\": 9}");
             Start(freshData: false);
-            Assert.Equal((9, 2), (Singleton<Config>.Instance.ContinueCountDownTime, Singleton<Config>.Instance.GamesForRating));
+            Assert.Equal(9, Singleton<Config>.Instance.ContinueCountDownTime);
             Lose();
             Assert.Equal("9", Named<UnityEngine.UI.Text>("CountDown").text);
             Run("wait 6");

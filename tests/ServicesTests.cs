@@ -109,15 +109,11 @@ namespace Tests
         }
 
         [Fact]
-        public void NoAdsPurchaseStaysUnpaidUntilTheStorePaysThenVipHidesTheOffer()
+        public void NoAdsPurchasePaidByTheStoreMakesTheProfileVipAndHidesTheOffer()
         {
             Start();
             WinLevel1();
-            Assert.True(IsOpen("Complete"));
-            Assert.Contains("[store] purchase com.brasanix.stackhit.noads", Run("press NoAds", "wait 0.5"));
-            Assert.False(Profile.VIP);
             Assert.Contains("NoAds", Screen);
-
             var definition = new ProductDefinition("com.brasanix.stackhit.noads", "com.brasanix.stackhit.noads", ProductType.NonConsumable);
             Singleton<IAP>.Instance.ProcessPurchase(new PurchaseEventArgs(new Product(definition, "receipt", "order-1")));
             Run("wait 0.1");

@@ -75,11 +75,14 @@ namespace Tests
             Run("hold 1.1", "release", "wait 1");
         }
 
-        /// <summary>Waits until an obstacle turns over the beam (or away from it).</summary>
+        /// <summary>Waits until an obstacle turns over the beam (or away from it); fails if none does in 30 seconds.</summary>
         protected void WaitForObstacle(bool over = true)
         {
-            for (int i = 0; i < 600 && Screen.Contains("obstacle over beam: yes") != over; i++)
+            for (int i = 0; Screen.Contains("obstacle over beam: yes") != over; i++)
+            {
+                Assert.True(i < 600, "no obstacle turned " + (over ? "over" : "away from") + " the beam in 30 seconds");
                 Run("wait 0.05");
+            }
         }
 
         /// <summary>Fills the three layers of a level-1 tower and waits out its fall.</summary>

@@ -30,8 +30,6 @@ namespace DG.Tweening
         // Advances by dt: the time left over once the end is reached (end values set), else -1.
         internal abstract float Advance(float dt);
 
-        internal abstract void JumpToEnd();
-
         internal void Done()
         {
             killed = true;
@@ -40,16 +38,8 @@ namespace DG.Tweening
 
         public void Kill(bool complete = false)
         {
-            if (killed)
-                return;
             DOTween.tweens.Remove(this);
-            if (complete && !Dead)
-            {
-                JumpToEnd();
-                Done();
-            }
-            else
-                killed = true;
+            killed = true;
         }
     }
 
@@ -83,12 +73,6 @@ namespace DG.Tweening
             }
             set(1);
             return Math.Max(0, elapsed - duration);
-        }
-
-        internal override void JumpToEnd()
-        {
-            set ??= begin();
-            set(1);
         }
 
         float Evaluate(float t)
@@ -143,16 +127,6 @@ namespace DG.Tweening
                     queue.Remove(tween);
             }
             return dt;
-        }
-
-        internal override void JumpToEnd()
-        {
-            while (queue.Count > 0)
-            {
-                var tween = queue[0];
-                queue.RemoveAt(0);
-                tween.Kill(true);
-            }
         }
     }
 

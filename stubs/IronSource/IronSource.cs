@@ -56,10 +56,7 @@ public class IronSource
                 IronSourceEvents.InterstitialReady();
             });
         else
-        {
-            var error = new IronSourceError(appKey == null ? 508 : 509, appKey == null ? "Init not called" : "No ads to show");
-            Post(() => IronSourceEvents.InterstitialLoadFailed(error));
-        }
+            Post(() => IronSourceEvents.InterstitialLoadFailed(new IronSourceError()));
     }
 
     public bool isInterstitialReady()
@@ -71,8 +68,7 @@ public class IronSource
     {
         if (!interstitialLoaded)
         {
-            var error = new IronSourceError(509, "No ads to show");
-            Post(() => IronSourceEvents.InterstitialShowFailed(error));
+            Post(() => IronSourceEvents.InterstitialShowFailed(new IronSourceError()));
             return;
         }
         interstitialLoaded = false;
@@ -89,8 +85,7 @@ public class IronSource
     {
         if (!isRewardedVideoAvailable())
         {
-            var error = new IronSourceError(509, "No ads to show");
-            Post(() => IronSourceEvents.RewardedVideoShowFailed(error));
+            Post(() => IronSourceEvents.RewardedVideoShowFailed(new IronSourceError()));
             return;
         }
         Console.WriteLine("[ads] rewarded video watched");

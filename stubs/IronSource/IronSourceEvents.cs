@@ -3,19 +3,6 @@ using System;
 
 public class IronSourceError
 {
-    readonly int code;
-    readonly string description;
-
-    public IronSourceError(int code, string description)
-    {
-        this.code = code;
-        this.description = description;
-    }
-
-    public override string ToString()
-    {
-        return code + " " + description;
-    }
 }
 
 public class IronSourcePlacement

@@ -191,7 +191,11 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(Product product)
             {
                 Console.WriteLine("[store] purchase " + product.definition.storeSpecificId);
-                SynchronizationContext.Current.Post(_ => listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined), null);
+                SynchronizationContext.Current.Post(_ =>
+                {
+                    Console.WriteLine("[store] purchase declined");
+                    listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                }, null);
             }
 
             public T GetExtension<T>()

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         readonly string description;
-        bool disposed;
 
         internal AndroidJavaObject(string description)
         {
@@ -33,7 +32,6 @@ namespace UnityEngine
 
         public void Dispose()
         {
-            disposed = true;
         }
 
         string Describe(string methodName, object[] args)
@@ -50,8 +48,6 @@ namespace UnityEngine
 
         T Result<T>(string call)
         {
-            if (disposed)
-                throw new ObjectDisposedException(description);
             Console.WriteLine("[android] " + call);
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(call) : default;
         }

@@ -12,15 +12,13 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
-        [SerializeField] float m_Volume = 1;
         bool playing;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = value; } }
         public bool isPlaying { get { return playing && m_Loop && m_Clip != null; } }
 
-        bool Audible { get { return enabled && m_Volume > 0 && gameObject != null && gameObject.activeInHierarchy; } }
+        bool Audible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 
         public void Play()
         {

@@ -444,11 +444,6 @@ namespace UnityEngine
                     queue.Enqueue((d, state));
             }
 
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                Post(d, state);
-            }
-
             public override SynchronizationContext CreateCopy()
             {
                 return this;

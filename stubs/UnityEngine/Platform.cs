@@ -19,7 +19,6 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
         Stationary,
         Ended,
         Canceled

@@ -35,16 +35,9 @@ namespace UnityEngine
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
-        internal Vector3 boundsMin, boundsMax;
 
         public void RecalculateBounds()
         {
-            boundsMin = boundsMax = vertices.Length > 0 ? vertices[0] : Vector3.zero;
-            foreach (var v in vertices)
-            {
-                boundsMin = new Vector3(Math.Min(boundsMin.x, v.x), Math.Min(boundsMin.y, v.y), Math.Min(boundsMin.z, v.z));
-                boundsMax = new Vector3(Math.Max(boundsMax.x, v.x), Math.Max(boundsMax.y, v.y), Math.Max(boundsMax.z, v.z));
-            }
         }
     }
 
@@ -136,10 +129,8 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] Sprite m_Sprite;
 
         public Color color { get { return m_Color; } set { m_Color = value; } }
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
     }
 
     public class Camera : Behaviour
@@ -172,20 +163,16 @@ namespace UnityEngine
         [SerializeField] Color m_StartColor = Color.white;
         [SerializeField] MinMaxCurve m_GravityModifier;
         [SerializeField] MinMaxCurve m_RateOverTime = 10;
-        bool playing;
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
-        public bool isPlaying { get { return playing; } }
 
         public void Play()
         {
-            playing = true;
         }
 
         public void Stop()
         {
-            playing = false;
         }
 
         [Serializable]
@@ -198,7 +185,7 @@ namespace UnityEngine
                 m_Constant = constant;
             }
 
-            public float constant { get { return m_Constant; } set { m_Constant = value; } }
+            public float constant { get { return m_Constant; } }
 
             public static implicit operator MinMaxCurve(float constant)
             {

@@ -1,4 +1,8 @@
-// Stand-in for UnityEngine: Resources.Load of prefabs and data assets from JSON files (format in DESIGN.md).
+// Stand-in for UnityEngine: Resources.Load of prefabs and data assets from JSON files, one GameObject a file.
+// A file holds optional "active", "position", "rotation" (Euler angles) and "scale"; "components", which maps
+// full type names to their fields in the JsonUtility form; and "children" by name, each in the same form.
+// A GameObject, Transform or component field takes a path from the file's root ("" is the root itself);
+// a ScriptableObject field takes an inline object: a new instance with those fields.
 using System;
 using System.Collections.Generic;
 using System.IO;

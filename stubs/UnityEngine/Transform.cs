@@ -22,7 +22,7 @@ namespace UnityEngine
         public Quaternion localRotation { get { return rotation0; } set { rotation0 = value; } }
         public Vector3 localScale { get { return scale0; } set { scale0 = value; } }
         public Vector3 localEulerAngles { get { return rotation0.eulerAngles; } set { rotation0 = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 position
         {

@@ -16,7 +16,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke()
         {
@@ -59,9 +58,6 @@ namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
     {
-        [SerializeField] float m_Alpha = 1;
-
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
     }
 }
 
