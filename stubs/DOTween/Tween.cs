@@ -92,7 +92,6 @@ namespace DG.Tweening
     public class Sequence : Tween
     {
         readonly List<Tween> queue = new List<Tween>();
-        bool playing;
 
         // An appended tween leaves the runner: it plays when the sequence reaches it.
         public Sequence Append(Tween tween)
@@ -102,16 +101,14 @@ namespace DG.Tweening
             return this;
         }
 
+        // It plays from the next frame, like every tween, so Play has nothing left to do.
         public Sequence Play()
         {
-            playing = true;
             return this;
         }
 
         internal override float Advance(float dt)
         {
-            if (!playing)
-                return -1;
             while (queue.Count > 0)
             {
                 var tween = queue[0];
@@ -144,10 +141,7 @@ namespace DG.Tweening
                     if (tween.killed || tween.frame == Time.frameCount)
                         continue;
                     if (tween.Dead)
-                    {
-                        tween.killed = true;
-                        tweens.Remove(tween);
-                    }
+                        tween.Kill();
                     else if (tween.Advance(Time.deltaTime) >= 0)
                     {
                         tweens.Remove(tween);

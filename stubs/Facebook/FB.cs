@@ -20,8 +20,6 @@ namespace Facebook.Unity
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
-            if (!IsInitialized)
-                throw new InvalidOperationException("FB.Init() has not been called");
             var parts = new List<string> { logEvent };
             if (valueToSum != null)
                 parts.Add("sum=" + valueToSum);

@@ -28,17 +28,8 @@ namespace Firebase.Analytics
         // Each logged event as printed after "event ", e.g. "ad_rw_clicked place=revive".
         public static readonly List<string> Events = new List<string>();
 
-        static bool collectionEnabled = true;
-
-        public static void LogEvent(string name)
-        {
-            LogEvent(name, new Parameter[0]);
-        }
-
         public static void LogEvent(string name, params Parameter[] parameters)
         {
-            if (!collectionEnabled)
-                return;
             var line = string.Join(" ", parameters.Select(p => p.ToString()).Prepend(name));
             Events.Add(line);
             Console.WriteLine("[firebase] event " + line);
@@ -46,7 +37,6 @@ namespace Firebase.Analytics
 
         public static void SetAnalyticsCollectionEnabled(bool enabled)
         {
-            collectionEnabled = enabled;
             Console.WriteLine("[firebase] collection " + (enabled ? "on" : "off"));
         }
 

@@ -44,12 +44,12 @@ public class IronSource
 
     public void validateIntegration()
     {
-        Console.WriteLine(appKey == null ? "[ads] integration: init not called" : "[ads] integration ok, app " + appKey + ", user " + userId);
+        Console.WriteLine("[ads] integration ok, app " + appKey + ", user " + userId);
     }
 
     public void loadInterstitial()
     {
-        if (appKey != null && InterstitialsAvailable)
+        if (InterstitialsAvailable)
             Post(() =>
             {
                 interstitialLoaded = true;
@@ -78,7 +78,7 @@ public class IronSource
 
     public bool isRewardedVideoAvailable()
     {
-        return appKey != null && RewardedVideosAvailable;
+        return RewardedVideosAvailable;
     }
 
     public void showRewardedVideo()

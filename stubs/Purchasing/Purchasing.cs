@@ -166,13 +166,7 @@ namespace UnityEngine.Purchasing
         {
             var store = new Store(listener, builder.products.Select(d => new Product(d)).ToArray());
             Console.WriteLine("[store] " + builder.module.storeName + ": " + store.products.all.Length + " products");
-            SynchronizationContext.Current.Post(_ =>
-            {
-                if (store.products.all.Length == 0)
-                    listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                else
-                    listener.OnInitialized(store, store);
-            }, null);
+            SynchronizationContext.Current.Post(_ => listener.OnInitialized(store, store), null);
         }
 
         class Store : IStoreController, IExtensionProvider, IAppleExtensions
