@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace UnityEngine
@@ -13,7 +12,6 @@ namespace UnityEngine
     internal sealed class SceneData
     {
         public string name;
-        public bool loaded;
     }
 
     public static class Engine
@@ -203,21 +201,20 @@ namespace UnityEngine
         }
 
         // Sends a message found on the class or its bases (the most derived one wins), private ones included.
-        internal static object Send(MonoBehaviour mb, string name, params object[] args)
+        internal static object Send(MonoBehaviour mb, string name)
         {
             var type = mb.GetType();
             if (!messages.TryGetValue((type, name), out var method))
             {
-                var types = Array.ConvertAll(args, a => a.GetType());
                 for (var t = type; method == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
+                    method = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 messages[(type, name)] = method;
             }
             if (method == null)
                 return null;
             try
             {
-                return method.Invoke(mb, args);
+                return method.Invoke(mb, null);
             }
             catch (TargetInvocationException e)
             {
@@ -257,12 +254,10 @@ namespace UnityEngine
                 Send(mb, "Awake");
                 active = go.activeInHierarchy && !go.dying && !mb.dying;
             }
-            if (!active && mb.routines != null)
-            {
-                foreach (var co in mb.routines)
-                    co.stopped = true;
-                mb.routines = null;
-            }
+            if (!active)
+                foreach (var co in coroutines)
+                    if (co.owner == mb)
+                        co.stopped = true;
             bool on = active && mb.enabled;
             if (on == mb.on)
                 return;
@@ -375,7 +370,6 @@ namespace UnityEngine
                 return null;
             }
             var co = new Coroutine(owner, routine);
-            (owner.routines ??= new List<Coroutine>()).Add(co);
             coroutines.Add(co);
             Step(co);
             return co;
@@ -388,24 +382,20 @@ namespace UnityEngine
             if (!more)
             {
                 co.stopped = true;
-                co.owner.routines?.Remove(co);
                 return;
             }
             co.frame = frame;
             co.wakeTime = co.routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : -1;
         }
 
-        internal static void LoadScene(string name, LoadSceneMode mode)
+        internal static void LoadScene(string name)
         {
             if (!builders.TryGetValue(name, out var build))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered.");
                 return;
             }
-            if (mode == LoadSceneMode.Single)
-                foreach (var s in scenes.ToArray())
-                    UnloadScene(s);
-            var scene = new SceneData { name = name, loaded = true };
+            var scene = new SceneData { name = name };
             scenes.Add(scene);
             var outer = building;
             building = scene;
@@ -423,7 +413,6 @@ namespace UnityEngine
         {
             if (scene == null || !scenes.Remove(scene))
                 return;
-            scene.loaded = false;
             foreach (var root in Roots(scene))
                 DestroyNow(root);
         }

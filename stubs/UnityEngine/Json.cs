@@ -160,8 +160,6 @@ namespace UnityEngine
                 w.WriteBooleanValue((bool)value);
             else if (t == typeof(float))
                 w.WriteNumberValue((float)value);
-            else if (t == typeof(double))
-                w.WriteNumberValue((double)value);
             else if (t.IsPrimitive || t.IsEnum)
                 w.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
             else if (ElementType(t) != null)
@@ -201,13 +199,8 @@ namespace UnityEngine
         public static T FromJson<T>(string json)
         {
             object value = Activator.CreateInstance(typeof(T), true);
-            FromJsonOverwrite(json, value);
+            Serializer.ReadFields(value, JsonNode.Parse(json).AsObject(), null);
             return (T)value;
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            Serializer.ReadFields(objectToOverwrite, JsonNode.Parse(json).AsObject(), null);
         }
     }
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -183,10 +182,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (var c in components)
-                if (c is T t)
-                    return t;
-            return default;
+            return (T)(object)GetComponent(typeof(T));
         }
 
         internal Component GetComponent(Type type)
@@ -239,7 +235,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, on, started;
-        internal List<Coroutine> routines;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

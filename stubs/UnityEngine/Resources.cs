@@ -88,8 +88,6 @@ namespace UnityEngine
         // A path from the root ("" is the root) for objects in the file; an inline object for a ScriptableObject.
         static object Reference(GameObject root, Type type, JsonNode node)
         {
-            if (node == null)
-                return null;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 var asset = (ScriptableObject)Activator.CreateInstance(type, true);

@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
         Additive
     }
 
@@ -24,7 +23,7 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name { get { return data?.name; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
+        public bool isLoaded { get { return data != null && Engine.scenes.Contains(data); } }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -49,9 +48,9 @@ namespace UnityEngine.SceneManagement
         }
 
         // Runs the scene's builder at once; objects made meanwhile belong to the new scene.
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            Engine.LoadScene(sceneName, mode);
+            Engine.LoadScene(sceneName);
         }
 
         // The scene's objects are destroyed before this returns.
