@@ -24,13 +24,6 @@ namespace Tests
             return Math.Abs(a.x - b.x) + Math.Abs(a.y - b.y) + Math.Abs(a.z - b.z) < 1e-4f;
         }
 
-        string Printing(Action action)
-        {
-            int from = Printed.Length;
-            action();
-            return Printed.Substring(from);
-        }
-
         [Fact]
         public void SceneNamesMapOnlyTheScenesInRange()
         {

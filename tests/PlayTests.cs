@@ -1,4 +1,3 @@
-using System.Linq;
 using Brasanix;
 using UnityEngine.UI;
 using Xunit;
@@ -9,7 +8,7 @@ namespace Tests
     {
         static int Coins(string printed) => printed.Split("[sound] coin\n").Length - 1;
 
-        static string CoinText => UnityEngine.Object.FindObjectsOfType<Text>().Single(t => t.name == "Coins").text;
+        static string CoinText => Named<Text>("Coins").text;
 
         [Fact]
         public void HoldingFillsTheLayerScoresPerTenDegreesAndDropsTheNextLayer()

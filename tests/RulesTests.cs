@@ -21,18 +21,10 @@ namespace Tests
             return new PatternData { minLevel = minLevel, availableFloors = floors, speedScale = speedScale, obstacleLayers = new[] { new ObstacleLayers { obstacles = new[] { new ObstacleData { size = size } } } } };
         }
 
-        void StartWithRemoteConfig(string json)
-        {
-            dataDir = Path.Combine(Path.GetTempPath(), "brasanix-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dataDir);
-            File.WriteAllText(Path.Combine(dataDir, "remote_config.json"), json);
-            Start(freshData: false);
-        }
-
         [Fact]
         public void LevelGeneratorBuildsFixedFirstLevelThenCountsScalesAndFiltersCopies()
         {
-            StartWithRemoteConfig("{\"max_towers_in_level\": 6}");
+            Start(remoteConfig: "{\"max_towers_in_level\": 6}");
             var first = LevelGenerator.NewLevel();
             var fixedLevel = Resources.Load<LevelData>("Levels/Level1");
             Assert.Equal(new[] { 3, 3 }, first.subLevels.Select(s => s.layers.Length));

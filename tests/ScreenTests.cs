@@ -17,8 +17,6 @@ namespace Tests
             Run("hold 0.1", "release", "wait 1.1");
         }
 
-        static T Named<T>(string name) where T : Component => Object.FindObjectsOfType<T>().Single(c => c.name == name);
-
         [Fact]
         public void ReviveContinuesAfterAWatchedAdElseSkipAndCountdownReload()
         {
@@ -185,8 +183,7 @@ namespace Tests
         public void RemoteConfigReplacesTheDefaultsAfterTheFetch()
         {
             Start();
-            File.WriteAllText(Path.Combine(dataDir, "remote_config.json"), "{\"continue_count_down_time\": 9}");
-            Start(freshData: false);
+            Start(freshData: false, remoteConfig: "{\"continue_count_down_time\": 9}");
             Assert.Equal(9, Singleton<Config>.Instance.ContinueCountDownTime);
             Lose();
             Assert.Equal("9", Named<UnityEngine.UI.Text>("CountDown").text);

@@ -16,16 +16,18 @@ namespace Tests
     /// </summary>
     public abstract class GameTest : IDisposable
     {
-        protected StringWriter output;
+        private StringWriter output;
         protected string dataDir;
 
-        protected void Start(int seed = 1, bool tuning = false, bool freshData = true)
+        protected void Start(bool tuning = false, bool freshData = true, string remoteConfig = null)
         {
-            if (freshData || dataDir == null)
+            if (freshData)
             {
                 dataDir = Path.Combine(Path.GetTempPath(), "brasanix-tests", Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(dataDir);
             }
+            if (remoteConfig != null)
+                File.WriteAllText(Path.Combine(dataDir, "remote_config.json"), remoteConfig);
             // A new start is a new process for the game's own statics.
             SetStatic(typeof(GameManager), "FirebaseOK", false);
             SetStatic(typeof(Brasanix.SceneManager), "Initialized", false);
@@ -36,7 +38,7 @@ namespace Tests
             Facebook.Unity.FB.Events.Clear();
             output = new StringWriter();
             Console.SetOut(output);
-            Host.Game.Start(dataDir, seed, tuning);
+            Host.Game.Start(dataDir, 1, tuning);
         }
 
         protected static void SetStatic(Type type, string name, object value)
@@ -49,19 +51,23 @@ namespace Tests
                 type.GetField(name, flags).SetValue(null, value);
         }
 
-        /// <summary>Runs host commands and returns what they printed.</summary>
-        protected string Run(params string[] commands)
+        /// <summary>Runs an action and returns what it printed.</summary>
+        protected string Printing(Action action)
         {
-            int from = output.GetStringBuilder().Length;
-            foreach (var command in commands)
-                Host.Game.Execute(command);
-            return output.ToString().Substring(from);
+            int from = Printed.Length;
+            action();
+            return Printed.Substring(from);
         }
+
+        /// <summary>Runs host commands and returns what they printed.</summary>
+        protected string Run(params string[] commands) => Printing(() => Array.ForEach(commands, command => Host.Game.Execute(command)));
 
         protected string Screen => Host.Game.Screen();
         protected string Printed => output.ToString();
         private protected static Profile Profile => Singleton<Profile>.Instance;
         protected static Level Level => Gameplay.Instance.Level;
+
+        protected static T Named<T>(string name) where T : UnityEngine.Component => UnityEngine.Object.FindObjectsOfType<T>().Single(c => c.name == name);
 
         protected static bool IsOpen(string scene)
         {
