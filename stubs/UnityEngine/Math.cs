@@ -22,11 +22,7 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
+        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return new Vector2(Mathf.Lerp(a.x, b.x, t), Mathf.Lerp(a.y, b.y, t)); }
     }
 
     [Serializable]
@@ -99,18 +95,13 @@ namespace UnityEngine
                 v.z + q.w * tz + q.x * ty - q.y * tx);
         }
 
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            float r = Mathf.Deg2Rad / 2;
-            var qx = new Quaternion(MathF.Sin(x * r), 0, 0, MathF.Cos(x * r));
-            var qy = new Quaternion(0, MathF.Sin(y * r), 0, MathF.Cos(y * r));
-            var qz = new Quaternion(0, 0, MathF.Sin(z * r), MathF.Cos(z * r));
-            return qy * qx * qz;
-        }
-
         public static Quaternion Euler(Vector3 euler)
         {
-            return Euler(euler.x, euler.y, euler.z);
+            float r = Mathf.Deg2Rad / 2;
+            var qx = new Quaternion(MathF.Sin(euler.x * r), 0, 0, MathF.Cos(euler.x * r));
+            var qy = new Quaternion(0, MathF.Sin(euler.y * r), 0, MathF.Cos(euler.y * r));
+            var qz = new Quaternion(0, 0, MathF.Sin(euler.z * r), MathF.Cos(euler.z * r));
+            return qy * qx * qz;
         }
 
         internal static Quaternion Inverse(Quaternion q)
@@ -170,8 +161,7 @@ namespace UnityEngine
 
         public static Color Lerp(Color a, Color b, float t)
         {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+            return new Color(Mathf.Lerp(a.r, b.r, t), Mathf.Lerp(a.g, b.g, t), Mathf.Lerp(a.b, b.b, t), Mathf.Lerp(a.a, b.a, t));
         }
     }
 

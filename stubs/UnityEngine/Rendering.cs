@@ -6,9 +6,7 @@ namespace UnityEngine.Rendering
     public enum ShadowCastingMode
     {
         Off,
-        On,
-        TwoSided,
-        ShadowsOnly
+        On
     }
 
     public enum LightProbeUsage
@@ -51,16 +49,12 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Shader shader;
-
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
         public Material(Material source)
         {
-            shader = source.shader;
             color = source.color;
             name = source.name;
         }
@@ -180,16 +174,11 @@ namespace UnityEngine
         {
             [SerializeField] float m_Constant;
 
-            public MinMaxCurve(float constant)
-            {
-                m_Constant = constant;
-            }
-
             public float constant { get { return m_Constant; } }
 
             public static implicit operator MinMaxCurve(float constant)
             {
-                return new MinMaxCurve(constant);
+                return new MinMaxCurve { m_Constant = constant };
             }
         }
 
