@@ -86,10 +86,10 @@ namespace Brasanix
 
         void ShowReadyInterstitial()
         {
+            showingInterstitial = false;
             if(!InterstitialAllowed)
                 return;
 
-            showingInterstitial = false;
             try
             {
                 IronSource.Agent.showInterstitial();                
@@ -138,7 +138,9 @@ namespace Brasanix
             AndroidJavaObject currentActivity = actClass.GetStatic<AndroidJavaObject>("currentActivity");
             //get the toast class  
             AndroidJavaObject toastClass = new AndroidJavaClass("android.widget.Toast");
-            toastClass.CallStatic<AndroidJavaObject>("makeText", currentActivity, msg, toastClass.GetStatic<int>("LENGTH_SHORT")).Call("show");
+            // A toast is made on the activity's UI thread, not on Unity's.
+            currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+                toastClass.CallStatic<AndroidJavaObject>("makeText", currentActivity, msg, toastClass.GetStatic<int>("LENGTH_SHORT")).Call("show")));
         }
 
         void ShowRewardedVideoFailMessage()

@@ -37,7 +37,7 @@ namespace Brasanix
 
             FirebaseRemoteConfig.FetchAsync().ContinueWith(task =>
             {
-                if (task.IsCompleted)
+                if (task.IsCompleted && !task.IsFaulted && !task.IsCanceled)
                 {
                     FirebaseRemoteConfig.ActivateFetched();
 

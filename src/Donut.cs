@@ -66,7 +66,9 @@ namespace Brasanix
                 angle = 360;
             }
 
-            // A new mesh is built every call, covering the arc from 0 to the current angle.
+            // A new mesh is built every call, covering the arc from 0 to the current angle; the
+            // old one is destroyed.
+            Destroy(meshFilter.sharedMesh);
             meshFilter.sharedMesh = Geometry.ArcCylinder(0, angle, innerRadius, outerRadius, height);
 
             // One point per 10 degrees, so a full ring is worth 36; only the difference from the

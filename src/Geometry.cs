@@ -67,8 +67,9 @@ namespace Brasanix
             vertices[pntCount * 8 + 7] = vertices[pntCount * 7 - 1];
 
             {
-                // Cap normal at the start angle, pointing backward along the sweep.
-                var normal = new Vector3(Mathf.Sin(theta0), 0, -Mathf.Cos(theta0));
+                // Cap normal at the start angle, pointing backward along the sweep; the angle takes
+                // the same quarter-turn offset as the vertices.
+                var normal = new Vector3(Mathf.Sin(theta0 - Mathf.PI / 2), 0, -Mathf.Cos(theta0 - Mathf.PI / 2));
                 normals[pntCount * 8] = normal;
                 normals[pntCount * 8 + 1] = normal;
                 normals[pntCount * 8 + 2] = normal;
@@ -76,7 +77,7 @@ namespace Brasanix
             }
             {
                 // Cap normal at the end angle, pointing forward along the sweep.
-                var normal = new Vector3(-Mathf.Sin(diffAngle + theta0), 0, Mathf.Cos(diffAngle + theta0));
+                var normal = new Vector3(-Mathf.Sin(diffAngle + theta0 - Mathf.PI / 2), 0, Mathf.Cos(diffAngle + theta0 - Mathf.PI / 2));
                 normals[pntCount * 8 + 4] = normal;
                 normals[pntCount * 8 + 5] = normal;
                 normals[pntCount * 8 + 6] = normal;

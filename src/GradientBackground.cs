@@ -99,7 +99,9 @@ namespace Brasanix
                 bgObj = CreateGradientObject(100);
             }
 
-            // Each call builds a new mesh, so every step of a FadeTo tween makes one.
+            // Each call builds a new mesh, so every step of a FadeTo tween makes one; the old one
+            // is destroyed at once, which edit mode allows too.
+            DestroyImmediate(bgObj.GetComponent<MeshFilter>().sharedMesh);
             bgObj.GetComponent<MeshFilter>().sharedMesh = CreateMesh(color0, color1);
 
             SetMeshLocalScale();

@@ -88,12 +88,12 @@ namespace Brasanix
             squareProjectile.SetActive(true);
             float innerRadius = Gameplay.Instance.Level.CurrentSubLevel.CurrentLayer.InnerRadius;
             float height = Singleton<Config>.Instance.LayerHeight + 0.02f;
-            // The beam goes from the gun to the inner radius; the scale and offset below assume
-            // the beam mesh is twice as long as its scale.
-            float halfLength = distance - innerRadius;
+            // The beam goes from the gun to the inner radius; the beam mesh is twice as long as its
+            // scale, so the scale and the offset are each half that distance.
+            float halfLength = (distance - innerRadius) / 2;
 
             rayRenderer.transform.localScale = new Vector3(0.5f, height / 2, halfLength);
-            rayRenderer.transform.localPosition = new Vector3(0, height / 4, halfLength / 2);
+            rayRenderer.transform.localPosition = new Vector3(0, height / 4, halfLength);
             rayRenderer.gameObject.SetActive(true);
 
             if(decoration != null)

@@ -26,6 +26,15 @@ namespace Brasanix
             CreateSubLevel();
         }
 
+        /// <summary>
+        /// The fixed first level's data is a copy in the scene, so it is destroyed with the level.
+        /// </summary>
+        private void OnDestroy()
+        {
+            if (Data != null)
+                Destroy(Data.gameObject);
+        }
+
         private void CreateSubLevel()
         {
             CurrentSubLevel = Singleton<AssetManager>.Instance.NewSubLevel();

@@ -11,7 +11,7 @@ namespace Brasanix
     class PopupFlyingAnimation : PopupAnimation
     {
         [SerializeField]
-        readonly float duration = 0.5f;
+        float duration = 0.5f;
 
         [SerializeField]
         Transform target;

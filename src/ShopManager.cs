@@ -52,7 +52,7 @@ namespace Brasanix
 
         public bool HasGunSkin(string itemId)
         {
-            return GetGunSkin(itemId) != null;
+            return data.gunSkins.Exists(item => item.id.Equals(itemId));
         }
 
         public bool IsFullUnlock()

@@ -5,7 +5,7 @@ using System;
 namespace Brasanix
 {
 /// <summary>
-/// One labelled slider row. Its value is updated only through the slider's change callback.
+/// One labelled slider row. Its value is updated through the slider's change callback, and by Init.
 /// </summary>
 public class UISlider : MonoBehaviour
 {
@@ -62,6 +62,8 @@ public class UISlider : MonoBehaviour
         slider.maxValue = max;
 
         SetValue(value);
+        // The slider calls back only on a change, and it may already hold this value.
+        UpdateValue(slider.value);
     }
 
     /// <summary>

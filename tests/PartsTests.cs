@@ -53,6 +53,9 @@ namespace Tests
             Assert.Equal(580 * 3, ring.triangles.Length);
             Assert.True(Same(ring.vertices[0], ring.vertices[72]));
             Assert.True(Same(ring.vertices[73 * 4], ring.vertices[73 * 5 - 1]));
+            // The quarter sweeps from -z to +x; its end caps face back and forward along the sweep.
+            Assert.True(Same(new Vector3(-1, 0, 0), quarter.normals[19 * 8]));
+            Assert.True(Same(new Vector3(0, 0, 1), quarter.normals[19 * 8 + 4]));
 
             var slice = Geometry.ArcCylinder(0, 90, 2, 1);
             Assert.Equal(19 * 4 + 10, slice.vertices.Length);

@@ -18,7 +18,14 @@ namespace Tests
             float angle = Level.CurrentSubLevel.CurrentLayer.Donut.Angle;
             Assert.InRange(angle, 100, 300);
             Assert.Contains($"score {(int)(angle / 10)},", Screen);
+            // The beam mesh runs from -1 to 1 along z: the beam reaches from the gun to the ring's inner radius.
+            var gun = Gameplay.Instance.Gun.transform;
+            var ray = gun.Find("Ray");
+            Assert.Equal(0, ray.localPosition.z - ray.localScale.z, 4);
+            Assert.Equal(-gun.localPosition.z - Level.CurrentSubLevel.CurrentLayer.InnerRadius, ray.localPosition.z + ray.localScale.z, 4);
+            var mesh = Level.CurrentSubLevel.CurrentLayer.Donut.GetComponent<UnityEngine.MeshFilter>().sharedMesh;
             var printed = Run("hold 0.6", "release", "wait 1");
+            Assert.True(mesh == null, "the fill's earlier mesh is destroyed");
             Assert.Contains("[sound] layer_complete", printed);
             Assert.Contains("layer 2 of 3, fill 0, obstacle over beam: no, score 36,", Screen);
         }
@@ -47,8 +54,11 @@ namespace Tests
             var row = Gameplay.Instance.LevelProgressUI.transform.Find("Row");
             var secondDot = row.GetChild(2).Find("Dot").gameObject;
             var oldTower = Level.CurrentSubLevel;
+            var background = UnityEngine.Object.FindObjectOfType<GradientBackground>().transform.Find("GradientBackgroundObject").GetComponent<UnityEngine.MeshFilter>();
+            var mesh = background.sharedMesh;
             Assert.False(secondDot.activeSelf);
             FinishTower();
+            Assert.True(mesh == null && background.sharedMesh != null, "the background's faded-from meshes are destroyed");
             Assert.False(oldTower.gameObject.activeSelf);
             Assert.NotSame(oldTower, Level.CurrentSubLevel);
             Assert.Contains("level 1, tower 2 of 2, layer 1 of 3, fill 0,", Screen);

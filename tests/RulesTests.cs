@@ -159,6 +159,11 @@ namespace Tests
             Assert.True(Profile.UpdateHighscore());
             Assert.Equal(51, Profile.HighScore);
 
+            Profile.GunSkinName = "gun_gone";
+            Run("wait 0.1");
+            Start(freshData: false);
+            Assert.Equal(first, Profile.GunSkinName);
+
             Profile.Level = 3;
             Run("wait 0.1");
             File.WriteAllText(Path.Combine(dataDir, "save.dat"), "not a save");

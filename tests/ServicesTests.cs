@@ -58,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FailedInterstitialLoadIsTriedThreeTimesThenLogged()
+        public void FailedInterstitialLoadIsTriedThreeTimesThenLoggedAndALoadThatLandsInPlayIsShownLater()
         {
             Start();
             int failures = 0;
@@ -72,6 +72,18 @@ namespace Tests
                 Assert.Equal(1, Logged("ad_fs_load_failed"));
                 Run("wait 2");
                 Assert.Equal(3, failures);
+
+                IronSource.Agent.InterstitialsAvailable = true;
+                Singleton<Statistics>.Instance.PlayCount += Singleton<Config>.Instance.GamesForInterstitial;
+                Run("wait 30");
+                Gameplay.Instance.Play();
+                Ads.ShowInterstitial();
+                Run("wait 0.1");
+                Assert.Equal(0, Count("[ads] interstitial shown"));
+                Gameplay.Instance.Pause();
+                Ads.ShowInterstitial();
+                Run("wait 0.1");
+                Assert.Equal(1, Count("[ads] interstitial shown"));
             }
             finally
             {
@@ -90,6 +102,8 @@ namespace Tests
             Assert.Equal(new[] { RewardedVideoState.NotReady }, states);
             Assert.Equal(1, Logged("ad_rw_not_available"));
             Assert.Contains(Printed.Split('\n'), l => l.StartsWith("[android]") && l.Contains("\"Video ads are not available. Please try again later\""));
+            var lines = Printed.Split('\n').ToList();
+            Assert.InRange(lines.FindIndex(l => l.Contains(".runOnUiThread(")), 0, lines.FindIndex(l => l.Contains(".makeText(")) - 1);
 
             IronSource.Agent.InterstitialsAvailable = true;
             Run("wait 3");

@@ -25,9 +25,12 @@ namespace UnityEngine
             return Result<T>(Describe(methodName, args));
         }
 
+        // The device runs a runnable that it is handed (runOnUiThread) once the call is made.
         public void Call(string methodName, params object[] args)
         {
             Result<object>(Describe(methodName, args));
+            foreach (var runnable in args.OfType<AndroidJavaRunnable>())
+                runnable();
         }
 
         public void Dispose()
@@ -52,6 +55,8 @@ namespace UnityEngine
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(call) : default;
         }
     }
+
+    public delegate void AndroidJavaRunnable();
 
     public class AndroidJavaClass : AndroidJavaObject
     {

@@ -88,6 +88,12 @@ namespace UnityEngine
                 Engine.pending.Add(obj);
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            if (obj != null)
+                Engine.DestroyNow(obj);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
