@@ -433,11 +433,6 @@ namespace UnityEngine
                     queue.Enqueue((d, state));
             }
 
-            public override SynchronizationContext CreateCopy()
-            {
-                return this;
-            }
-
             internal void Run()
             {
                 int count;
