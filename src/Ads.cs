@@ -262,7 +262,7 @@ namespace Brasanix
         }
         #endregion
 
-        #region InterstitaAll Events
+        #region Interstitial Events
 
         void OnInterstitialAdReady()
         {

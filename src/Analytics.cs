@@ -17,7 +17,7 @@ namespace Brasanix
             this.parameters = parameters;
         }
     }
-    #region Faceboo Analytics
+    #region Facebook Analytics
     class FacebookEvent
     {
         public string name;

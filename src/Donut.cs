@@ -13,7 +13,7 @@ namespace Brasanix
         [SerializeField] private MeshRenderer meshRenderer;
         [SerializeField] private GlowGfx glowGfx;
 
-        GameObject pivol;
+        GameObject pillar;
 
         private float innerRadius;
         private float outerRadius;
@@ -38,9 +38,9 @@ namespace Brasanix
             meshRenderer.material.color = Singleton<AssetManager>.Instance.GetColor(Gameplay.Instance.ColorPatternIndex, Gameplay.Instance.Level.CurrentSubLevel.LayerIndex + Gameplay.Instance.ColorIndex);
             glowGfx.Init(innerRadius, outerRadius, height);
 
-            pivol = Singleton<AssetManager>.Instance.NewCylinder(innerRadius, height);
-            pivol.transform.SetParent(transform, false);
-            pivol.GetComponent<MeshRenderer>().material.color = Color.white * 0.6f;
+            pillar = Singleton<AssetManager>.Instance.NewCylinder(innerRadius, height);
+            pillar.transform.SetParent(transform, false);
+            pillar.GetComponent<MeshRenderer>().material.color = Color.white * 0.6f;
         }
 
         /// <summary>

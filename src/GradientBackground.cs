@@ -133,8 +133,8 @@ namespace Brasanix
         void SetMeshLocalScale()
         {
             camera.ResetAspect();
-            float distance = camera.orthographicSize * 2;
-            bgObj.transform.localScale = new Vector3(distance * camera.aspect, distance, 0);
+            float height = camera.orthographicSize * 2;
+            bgObj.transform.localScale = new Vector3(height * camera.aspect, height, 0);
         }
 
         public void SetGradient(Gradient gradient)

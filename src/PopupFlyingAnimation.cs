@@ -78,13 +78,13 @@ namespace Brasanix
                 time = targetTime;
             }
 
-            // Quadratic ease-out: with duration 0.5 and time 0.25, telta is 0.25, so the target
+            // Quadratic ease-out: with duration 0.5 and time 0.25, remaining is 0.25, so the target
             // sits three quarters of the way from `from` to `to`; time 0 gives `from` and time
             // equal to duration gives `to`.
-            float telta = 1 - time / duration;
-            telta *= telta;
+            float remaining = 1 - time / duration;
+            remaining *= remaining;
 
-            target.localPosition = Vector2.Lerp(to, from, telta);
+            target.localPosition = Vector2.Lerp(to, from, remaining);
 
             if(timeOut)
             {

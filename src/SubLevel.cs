@@ -76,9 +76,9 @@ namespace Brasanix
             var camera = Gameplay.Instance.Camera;
 
             // Gun Motion
-            var gum = Gameplay.Instance.Gun;
-            gum.gameObject.SetActive(true);
-            gum.transform.DOLocalMoveY(currentLayerPosition + Singleton<Config>.Instance.LayerHeight / 2, 0.5f);
+            var gun = Gameplay.Instance.Gun;
+            gun.gameObject.SetActive(true);
+            gun.transform.DOLocalMoveY(currentLayerPosition + Singleton<Config>.Instance.LayerHeight / 2, 0.5f);
 
             // Camera Motion
             var originalPosition = Gameplay.Instance.OriginalCameraPosition;

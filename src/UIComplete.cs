@@ -49,8 +49,8 @@ namespace Brasanix
 
 		float animationTime = 0.5f;
 
-		GunSkin nextBallSkin;
-		GunSkin newBallSkin;
+		GunSkin nextGunSkin;
+		GunSkin newGunSkin;
 
 		public override void Init(object data)
 		{
