@@ -14,7 +14,7 @@ namespace Brasanix
         private SubLevel sublevel;
 
         [SerializeField]
-        private Brasanix.Level level;
+        private Level level;
 
         [SerializeField]
         private Obstacle obstacle;
@@ -60,14 +60,14 @@ namespace Brasanix
             return Instantiate<SubLevel>(this.sublevel);
         }
 
-        public Brasanix.Level NewLevel()
+        public Level NewLevel()
         {
             if (this.level == null)
             {
-                this.level = Resources.Load<Brasanix.Level>("Level");
+                this.level = Resources.Load<Level>("Level");
             }
             
-            return Instantiate<Brasanix.Level>(this.level);
+            return Instantiate<Level>(this.level);
         }
 
         public Obstacle NewObstacle()

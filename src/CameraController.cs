@@ -50,7 +50,6 @@ namespace Brasanix
             {
                 return;
             }
-            float sign = Mathf.Sign(diff);
         }
     }
 }

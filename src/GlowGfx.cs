@@ -31,15 +31,9 @@ namespace Brasanix
             // colour.
             glowRenderer.sharedMaterial.color = new Color(1, 1, 1, 0);
 
-            (
-                glowRenderer.sharedMaterial.DOFade(0.6f, 0.1f)
-            )
-            .onComplete = () =>
+            glowRenderer.sharedMaterial.DOFade(0.6f, 0.1f).onComplete = () =>
             {
-                (
-                    glowRenderer.sharedMaterial.DOFade(0, 0.6f)
-                )
-                .onComplete = () =>
+                glowRenderer.sharedMaterial.DOFade(0, 0.6f).onComplete = () =>
                 {
                     // The callback runs only after both fades have finished, when the glow is
                     // hidden again.

@@ -51,7 +51,7 @@ namespace Brasanix
             }
 
             // Wrap the angle so it stays bounded however long the gun spins.
-            eulerAngles.z = Brasanix.MathUtils.Clamp360(eulerAngles.z + speed * Time.smoothDeltaTime);
+            eulerAngles.z = MathUtils.Clamp360(eulerAngles.z + speed * Time.smoothDeltaTime);
             spinObject.localEulerAngles = eulerAngles;
         }
     }

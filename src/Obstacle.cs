@@ -30,7 +30,7 @@ namespace Brasanix
         /// The arc spans 0 to angle in local space, so the obstacle is hit while its wrapped Y
         /// rotation is below its arc width.
         /// </summary>
-        public bool Hit { get { return Brasanix.MathUtils.Clamp360(transform.eulerAngles.y) < angle; } }
+        public bool Hit { get { return MathUtils.Clamp360(transform.eulerAngles.y) < angle; } }
 
         public void Destroy()
         {

@@ -3,7 +3,6 @@
  * play count. Each setter writes its value straight back. Unity flushes PlayerPrefs to disk on
  * quit or when PlayerPrefs.Save is called.
  */
-using Brasanix;
 using UnityEngine;
 
 namespace Brasanix

@@ -92,8 +92,6 @@ namespace Brasanix
 
         private void Finish()
         {
-            var cameraPosition = Gameplay.Instance.Camera.transform.localPosition;
-
             // The win effect plays only after the last tower.
             if (Gameplay.Instance.Level.SubLevelIndex >= Gameplay.Instance.Level.SubLevelCount - 1)
             {

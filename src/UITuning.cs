@@ -40,9 +40,9 @@ public class UITuning : MonoBehaviour {
         toggleHide.isOn = false;
 
         // The obstacle speed slider is limited to 30 to 360.
-        AddNewTunningOption("RotationSpeed", Brasanix.Singleton<Brasanix.Config>.Instance.ObstacleSpeed, 30.0f, 360.0f, (float value) => {
+        AddNewTunningOption("RotationSpeed", Singleton<Config>.Instance.ObstacleSpeed, 30.0f, 360.0f, (float value) => {
 
-            Brasanix.Singleton<Brasanix.Config>.Instance.ObstacleSpeed = value;
+            Singleton<Config>.Instance.ObstacleSpeed = value;
         });
 
         // Loaded after the options are added, so saved values overwrite the Config defaults
