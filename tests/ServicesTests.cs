@@ -128,8 +128,7 @@ namespace Tests
             Start();
             WinLevel1();
             Assert.Contains("NoAds", Screen);
-            var definition = new ProductDefinition("com.brasanix.stackhit.noads", "com.brasanix.stackhit.noads", ProductType.NonConsumable);
-            Singleton<IAP>.Instance.ProcessPurchase(new PurchaseEventArgs(new Product(definition, "receipt", "order-1")));
+            Singleton<IAP>.Instance.ProcessPurchase(new PurchaseEventArgs());
             Run("wait 0.1");
             Assert.True(Profile.VIP);
             Assert.DoesNotContain("NoAds", Screen);

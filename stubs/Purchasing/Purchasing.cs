@@ -67,15 +67,13 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        // Only test code that plays a paying store gives a receipt.
-        public Product(ProductDefinition definition, string receipt = null, string transactionID = null)
+        public Product(ProductDefinition definition)
         {
             this.definition = definition;
-            this.receipt = receipt;
-            this.transactionID = transactionID;
         }
 
         public ProductDefinition definition { get; }
+        // Nobody pays this store, so no product has a receipt or an order.
         public string receipt { get; }
         public string transactionID { get; }
         public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
@@ -98,12 +96,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        public PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
-        public Product purchasedProduct { get; }
     }
 
     public class IDs : IEnumerable<KeyValuePair<string, string>>
